@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using ObjectTransposeApi.Structure;
+namespace ObjectTransposeApi.Handler.Expand {
+    /// <summary>
+    /// A null input expands to an empty list, so nothing is copied and no exception is thrown.
+    /// </summary>
+    internal class NullExpandHandler : AbstractExpandHandler {
+        internal override IEnumerable<object> Process (object value) {
+            if (value != null) {
+                return m_successor.Process (value);
+            }
+            List<object> expandedObject = new List<object> ();
+            return expandedObject;
+        }
+    }
+}
