@@ -1,6 +1,7 @@
 using ObjectTransposeApi.Extension;
 using ObjectTransposeApi.Handler.Expand;
 using ObjectTransposeApi.Handler.Property;
+using ObjectTransposeApi.Helper;
 using ObjectTransposeApi.Structure;
 using System;
 using System.Collections.Generic;
@@ -73,14 +74,15 @@ namespace ObjectTransposeApi
                 var structure = queue.Dequeue();
                 foreach (var destinationPropertyInfo in structure.DestinationPropertyInfos)
                 {
-                    var sourcePropertyInfo = FindSourceProperty(structure.SourcePropertyInfos, destinationPropertyInfo.Name, propertyMappers);
+                    var sourcePropertyInfo = ReflectionHelper.FetchMatchingProperty(structure.SourcePropertyInfos, destinationPropertyInfo.Name, propertyMappers);
                     if (sourcePropertyInfo == null) continue;
                     var property = new PropertyStructure(
                         nullExpandHandler.Process,
                         structure.Destination,
                         destinationPropertyInfo,
                         structure.Source,
-                        sourcePropertyInfo
+                        sourcePropertyInfo,
+                        null
                     );
                     // Property handlers may return further work for nested values; these are
                     // queued so nesting is walked breadth-first instead of by recursion.
@@ -144,14 +146,15 @@ namespace ObjectTransposeApi
                     var structure = queue.Dequeue();
                     foreach (var destinationPropertyInfo in structure.DestinationPropertyInfos)
                     {
-                        var sourcePropertyInfo = FindSourceProperty(structure.SourcePropertyInfos, destinationPropertyInfo.Name, propertyMappers);
+                        var sourcePropertyInfo = ReflectionHelper.FetchMatchingProperty(structure.SourcePropertyInfos, destinationPropertyInfo.Name, propertyMappers);
                         if (sourcePropertyInfo == null) continue;
                         var property = new PropertyStructure(
                             nullExpandHandler.Process,
                             structure.Destination,
                             destinationPropertyInfo,
                             structure.Source,
-                            sourcePropertyInfo
+                            sourcePropertyInfo,
+                            null
                         );
                         queue.EnqueueRange(listPropertyHandler.Process(property));
                     }
@@ -173,11 +176,11 @@ namespace ObjectTransposeApi
             if (result != null) return result;
             foreach (var propertyMapper in propertyMappers)
             {
-                // Mappers are checked in the order given, and the first one whose Find equals the
-                // destination name and whose Replace names an existing source property is used, so
-                // a later duplicate mapping for the same name never applies.
-                if (propertyMapper.Find != name) continue;
-                result = Array.Find(sourcePropertyInfos, (value) => value.Name == propertyMapper.Replace);
+                // Mappers are checked in the order given, and the first one whose DestinationName
+                // equals the destination name and whose SourceName names an existing source property
+                // is used, so a later duplicate mapping for the same name never applies.
+                if (propertyMapper.DestinationName != name) continue;
+                result = Array.Find(sourcePropertyInfos, (value) => value.Name == propertyMapper.SourceName);
                 if (result != null) return result;
             }
             // Null tells the caller to skip this destination property, which is then left at
