@@ -85,9 +85,11 @@ namespace ObjectTransposeApi {
                     }
                 }
                 // The null check only detects no match when T is a reference type; for a struct
-                // default(T) is never null.
+                // default(T) is never null. The new T gets its index value at once, so later items
+                // with the same value match it.
                 if (matchedObject == null) {
                     matchedObject = new T ();
+                    indexPropertyInfo.SetValue (matchedObject, iIndexValue, null);
                     objectList.Add (matchedObject);
                 }
                 // Only public instance properties are queued, so fields and non-public properties
