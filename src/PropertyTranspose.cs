@@ -63,10 +63,11 @@ namespace ObjectTransposeApi
             var matchPropertyHandler = new MatchPropertyHandler();
             var defaultPropertyHandler = new DefaultPropertyHandler();
             // The list handler runs first so that collection properties are handled before the
-            // boolean, match and default handlers get a chance at them.
-            listPropertyHandler.Successor = booleanPropertyHandler;
-            booleanPropertyHandler.Successor = matchPropertyHandler;
-            matchPropertyHandler.Successor = defaultPropertyHandler;
+            // match, boolean and default handlers get a chance at them; match precedes boolean so
+            // a bool source is copied as it is.
+            listPropertyHandler.Successor = matchPropertyHandler;
+            matchPropertyHandler.Successor = booleanPropertyHandler;
+            booleanPropertyHandler.Successor = defaultPropertyHandler;
 
             // The loop ends once no handler returns more nested work.
             while (queue.Count > 0)
@@ -120,9 +121,9 @@ namespace ObjectTransposeApi
             var booleanPropertyHandler = new BooleanPropertyHandler();
             var matchPropertyHandler = new MatchPropertyHandler();
             var defaultPropertyHandler = new DefaultPropertyHandler();
-            listPropertyHandler.Successor = booleanPropertyHandler;
-            booleanPropertyHandler.Successor = matchPropertyHandler;
-            matchPropertyHandler.Successor = defaultPropertyHandler;
+            listPropertyHandler.Successor = matchPropertyHandler;
+            matchPropertyHandler.Successor = booleanPropertyHandler;
+            booleanPropertyHandler.Successor = defaultPropertyHandler;
 
             var result = new List<T>();
             // Each expanded item gets its own destination and its own queue, so one source item
