@@ -53,10 +53,11 @@ namespace ObjectTransposeApi {
             dictionaryExpandHandler.Successor = enumerableExpandHandler;
             enumerableExpandHandler.Successor = enumeratorExpandHandler;
             enumeratorExpandHandler.Successor = defaultExpandHandler;
-            List<T> objectList = new List<T> ();
+            // Built objects are held boxed, so that for a value type the writes land on them.
+            List<object> objectList = new List<object> ();
             PropertyInfo indexPropertyInfo = ReflectionHelper.FetchGetProperty (typeof (T), indexName);
             if (indexPropertyInfo == null) {
-                return objectList;
+                return new List<T> ();
             }
             Queue<QueueStructure> queue = new Queue<QueueStructure> ();
             // Each item is matched to one T; items of another type, with a differently typed index
@@ -78,15 +79,14 @@ namespace ObjectTransposeApi {
                 }
                 // Linear search over every built object, so merging costs grows with the square of
                 // the item count; the last match wins if duplicates ever existed.
-                T matchedObject = default (T);
-                foreach (T @object in objectList) {
+                object matchedObject = null;
+                foreach (object @object in objectList) {
                     if (iIndexValue.Equals (ReflectionHelper.FetchPropertyValue (indexPropertyInfo, @object))) {
                         matchedObject = @object;
                     }
                 }
-                // The null check only detects no match when T is a reference type; for a struct
-                // default(T) is never null. The new T gets its index value at once, so later items
-                // with the same value match it.
+                // The new T gets its index value at once, so later items with the same value match
+                // it.
                 if (matchedObject == null) {
                     matchedObject = new T ();
                     indexPropertyInfo.SetValue (matchedObject, iIndexValue, null);
@@ -136,7 +136,7 @@ namespace ObjectTransposeApi {
                     queue.EnqueueRange (matchPropertyHandler.Process (propertyStructure));
                 }
             }
-            return objectList;
+            return objectList.ConvertAll (value => (T)value);
         }
     }
 }

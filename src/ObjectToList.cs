@@ -77,10 +77,14 @@ namespace ObjectTransposeApi {
 			// single value.
 			var results = nullExpandHandler.Process(input);
 			foreach(var result in results) {
+				// A null item has nothing to copy and gives no T.
+				if(result == null) {
+					continue;
+				}
 				var destination = new Queue<QueueStructure>();
 				// For a value type, default(T) is non-null and is used directly; reference types
-				// get new T().
-				T value = default(T) != null ? default(T) : new T();
+				// get new T(). It is boxed once, so the writes land on the value that is added.
+				object value = default(T) != null ? default(T) : new T();
 				destination.Enqueue(new QueueStructure(value, ReflectionHelper.FetchGetSetProperties(value.GetType()), result, ReflectionHelper.FetchGetProperties(result.GetType())));
 				// Work items come from nested lists returned by the handlers; the loop ends when
 				// no nested pairs remain.
@@ -101,7 +105,7 @@ namespace ObjectTransposeApi {
 						destination.EnqueueRange(matchPropertyHandler.Process(propertyStructure));
 					}
 				}
-				list.Add(value);
+				list.Add((T)value);
 			}
 			return list;
         }

@@ -68,10 +68,14 @@ namespace ObjectTransposeApi {
             listPropertyHandler.Successor = numberPropertyHandler;
             numberPropertyHandler.Successor = defaultPropertyHandler;
             // Start Processing
-			T value = default(T) != null ? default(T) : new T();
+			// Boxed once, so that for a value type the writes land on the value returned.
+			object value = default(T) != null ? default(T) : new T();
             Queue<QueueStructure> destination = new Queue<QueueStructure>();
             var results = nullExpandHandler.Process(input);
             foreach(var result in results) {
+                if(result == null) {
+                    continue;
+                }
                 // All top-level pairs are queued before processing, so the nested pairs they
                 // produce are handled after every top-level item.
                 destination.Enqueue(new QueueStructure(value, ReflectionHelper.FetchGetSetProperties(value.GetType()), result, ReflectionHelper.FetchGetProperties(result.GetType())));
@@ -91,7 +95,7 @@ namespace ObjectTransposeApi {
                     destination.EnqueueRange(propertyNamesPropertyHandler.Process(propertyStructure));
                 }
             }
-            return value;
+            return (T)value;
         }
 	}
 }

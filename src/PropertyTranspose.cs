@@ -41,15 +41,15 @@ namespace ObjectTransposeApi
             enumeratorExpandHandler.Successor = defaultExpandHandler;
 
             // For a reference type default(T) is null, so a new instance is made; for a value type
-            // the zeroed default is used instead, and because it is boxed into the queue entry,
-            // property writes land on that boxed copy rather than on the returned value.
-            var destination = default(T) == null ? new T() : default(T);
+            // the zeroed default is used instead, boxed once so that property writes land on the
+            // returned value.
+            object destination = default(T) == null ? new T() : default(T);
             var queue = new Queue<QueueStructure>();
             // Each item the expand chain yields is queued against the same destination, so when
             // the input expands to several items, later ones overwrite properties set by earlier
-            // ones.
+            // ones. A null item has nothing to copy and is skipped.
             foreach (var expand in nullExpandHandler.Process(input))
-                queue.Enqueue(
+                if (expand != null) queue.Enqueue(
                     new QueueStructure(
                         destination,
                         destination.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty | BindingFlags.SetProperty),
@@ -63,11 +63,10 @@ namespace ObjectTransposeApi
             var matchPropertyHandler = new MatchPropertyHandler();
             var defaultPropertyHandler = new DefaultPropertyHandler();
             // The list handler runs first so that collection properties are handled before the
-            // match, boolean and default handlers get a chance at them; match precedes boolean so
-            // a bool source is copied as it is.
-            listPropertyHandler.Successor = matchPropertyHandler;
-            matchPropertyHandler.Successor = booleanPropertyHandler;
-            booleanPropertyHandler.Successor = defaultPropertyHandler;
+            // boolean, match and default handlers get a chance at them.
+            listPropertyHandler.Successor = booleanPropertyHandler;
+            booleanPropertyHandler.Successor = matchPropertyHandler;
+            matchPropertyHandler.Successor = defaultPropertyHandler;
 
             // The loop ends once no handler returns more nested work.
             while (queue.Count > 0)
@@ -91,7 +90,7 @@ namespace ObjectTransposeApi
                 }
             }
 
-            return destination;
+            return (T)destination;
         }
 
         /// <summary>
@@ -121,18 +120,19 @@ namespace ObjectTransposeApi
             var booleanPropertyHandler = new BooleanPropertyHandler();
             var matchPropertyHandler = new MatchPropertyHandler();
             var defaultPropertyHandler = new DefaultPropertyHandler();
-            listPropertyHandler.Successor = matchPropertyHandler;
-            matchPropertyHandler.Successor = booleanPropertyHandler;
-            booleanPropertyHandler.Successor = defaultPropertyHandler;
+            listPropertyHandler.Successor = booleanPropertyHandler;
+            booleanPropertyHandler.Successor = matchPropertyHandler;
+            matchPropertyHandler.Successor = defaultPropertyHandler;
 
             var result = new List<T>();
-            // Each expanded item gets its own destination and its own queue, so one source item
-            // maps to exactly one array element; an input that expands to nothing gives an empty
-            // array.
+            // Each expanded item other than null gets its own destination and its own queue, so one
+            // source item maps to exactly one array element; an input that expands to nothing gives
+            // an empty array.
             foreach (var expand in nullExpandHandler.Process(input))
             {
+                if (expand == null) continue;
                 var queue = new Queue<QueueStructure>();
-                var destination = default(T) == null ? new T() : default(T);
+                object destination = default(T) == null ? new T() : default(T);
                 queue.Enqueue(
                     new QueueStructure(
                         destination,
@@ -160,7 +160,7 @@ namespace ObjectTransposeApi
                         queue.EnqueueRange(listPropertyHandler.Process(property));
                     }
                 }
-                result.Add(destination);
+                result.Add((T)destination);
             }
             return result.ToArray();
         }

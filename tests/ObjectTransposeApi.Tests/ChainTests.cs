@@ -39,7 +39,7 @@ namespace ObjectTransposeApi.Tests {
         [Fact]
         public void NestedObjectsAndListsAreRebuilt() {
             Target target = ObjectToValue.Copy<Target> (new {Inner = new {X = 5L},
-                Items = new[] {new SourceItem {Id = 1, A = "a"}, new SourceItem {Id = 1, B = "b"}}});
+                Items = new[] {new SourceItem {Id = 1, A = "a"}, null, new SourceItem {Id = 1, B = "b"}}});
             Assert.Equal (5L, target.Inner.X);
             Assert.Equal (2, target.Items.Count);
             Assert.Equal ((1, "a"), (target.Items[0].Id, target.Items[0].A));

@@ -17,6 +17,11 @@ namespace ObjectTransposeApi.Tests {
         public string B { get; set; }
     }
 
+    public struct Point {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+
     public class Inner {
         public long X { get; set; }
     }
@@ -38,15 +43,18 @@ namespace ObjectTransposeApi.Tests {
     public class JobTests {
         [Fact]
         public void ObjectToValueMergesEveryItemIntoOne() {
-            Target target = ObjectToValue.Copy<Target> (new object[] {new {Name = "a", Flag = true}, new {Name = "b"}});
+            Target target = ObjectToValue.Copy<Target> (new object[] {new {Name = "a", Flag = true}, null, new {Name = "b"}});
             Assert.Equal ("b", target.Name);
             Assert.True (target.Flag);
+            Assert.False (ObjectToValue.Copy<Target> (new {Flag = (bool?)false}).Flag);
+            Assert.Equal ("p", ObjectToValue.Copy<Point> (new {Name = "p"}).Name);
         }
 
         [Fact]
         public void ObjectToListMakesOneItemPerInput() {
-            List<Target> targets = ObjectToList.Copy<Target> (new object[] {new {Name = "a"}, new {Name = "b"}});
+            List<Target> targets = ObjectToList.Copy<Target> (new object[] {new {Name = "a"}, null, new {Name = "b"}});
             Assert.Equal (new[] {"a", "b"}, targets.Select (value => value.Name));
+            Assert.Equal ("p", ObjectToList.Copy<Point> (new {Name = "p"})[0].Name);
         }
 
         [Fact]
@@ -56,6 +64,8 @@ namespace ObjectTransposeApi.Tests {
             Assert.Equal (2, items.Count);
             Assert.Equal ((1, "a1", "b1"), (items[0].Id, items[0].A, items[0].B));
             Assert.Equal ((2, "a2", (string)null), (items[1].Id, items[1].A, items[1].B));
+            List<Point> points = ObjectToIndexedList.Copy<Point> (new object[] {new {Id = 1, Name = "p"}, new {Id = 1}}, "Id");
+            Assert.Equal ((1, "p"), (points.Single ().Id, points[0].Name));
         }
 
         [Fact]
@@ -63,15 +73,17 @@ namespace ObjectTransposeApi.Tests {
             Target target = PropertyTranspose.ToValue<Target> (new {Name = "n", Flag = false});
             Assert.Equal ("n", target.Name);
             Assert.False (target.Flag);
-            Assert.True (PropertyTranspose.ToValue<Target> (new {Flag = true}).Flag);
+            Assert.True (PropertyTranspose.ToValue<Target> (new object[] {new {Flag = true}, null}).Flag);
+            Assert.Equal ("p", PropertyTranspose.ToValue<Point> (new {Name = "p"}).Name);
         }
 
         [Fact]
         public void PropertyTransposeToCollectionMakesOneElementPerInput() {
             Target[] targets = PropertyTranspose.ToCollection<Target> (new object[] {
-                new {Name = "a", Flag = false}, new {Name = "b", Flag = true}});
+                new {Name = "a", Flag = false}, null, new {Name = "b", Flag = true}});
             Assert.Equal (new[] {"a", "b"}, targets.Select (value => value.Name));
             Assert.Equal (new[] {false, true}, targets.Select (value => value.Flag));
+            Assert.Equal ("p", PropertyTranspose.ToCollection<Point> (new {Name = "p"})[0].Name);
         }
 
         [Fact]

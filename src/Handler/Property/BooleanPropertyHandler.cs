@@ -2,15 +2,17 @@ using System.Collections.Generic;
 using ObjectTransposeApi.Structure;
 namespace ObjectTransposeApi.Handler.Property {
     /// <summary>
-    /// Any matched bool destination is set to true regardless of the source value, even when the
-    /// source is false.
+    /// A matched bool destination takes a bool source value as it is, and is set to true for any
+    /// other source value.
     /// </summary>
     internal class BooleanPropertyHandler : AbstractPropertyHandler {
         internal override IEnumerable<QueueStructure> Process (PropertyStructure propertyStructure) {
             if (propertyStructure.DestinationPropertyInfo.PropertyType != typeof (bool)) {
                 return m_successor.Process (propertyStructure);
             }
-            propertyStructure.DestinationPropertyInfo.SetValue (propertyStructure.Destination, true, null);
+            object sourcePropertyValue = propertyStructure.SourcePropertyInfo.GetValue (propertyStructure.Source, null);
+            propertyStructure.DestinationPropertyInfo.SetValue (propertyStructure.Destination,
+                sourcePropertyValue as bool? ?? true, null);
             return null;
         }
     }

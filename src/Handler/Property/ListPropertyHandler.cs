@@ -49,6 +49,10 @@ namespace ObjectTransposeApi.Handler.Property {
 			List<QueueStructure> queueStructures = new List<QueueStructure>();
 
 			foreach (var value in propertyStructure.ExpandCallback(sourceList)) {
+				// A null item has nothing to copy and is skipped.
+				if (value == null) {
+					continue;
+				}
 				// Only an exact type match counts; a subclass of T is treated as a different type
 				// and gets copied into a new T.
 				if (listType == value.GetType()) {
