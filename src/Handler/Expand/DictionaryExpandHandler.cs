@@ -16,16 +16,16 @@ namespace ObjectTransposeApi.Handler.Expand {
             }
             // Values and its enumerator are reached by reflection because the generic arguments
             // are only known at run time.
-            PropertyInfo valueCollectionPropertyInfo = value.GetType ().GetProperty ("Values", BindingFlags.Instance |
+            PropertyInfo valueCollectionPropertyInfo = value.GetType ().GetProperty (Constant.PROPERTY_VALUES, BindingFlags.Instance |
                 BindingFlags.Public | BindingFlags.GetProperty);
             object valueCollectionPropertyValue = valueCollectionPropertyInfo.GetValue (value, null);
             MethodInfo fetchDictionaryEnumeratorMethodInfo = valueCollectionPropertyValue.GetType ().GetMethod
-                ("GetEnumerator", new Type[0]);
+                (Constant.METHOD_GET_ENUMERATOR, new Type[0]);
             object dictionaryEnumerator = fetchDictionaryEnumeratorMethodInfo.Invoke (valueCollectionPropertyValue,
                 new object[0]);
-            PropertyInfo currentPropertyInfo = dictionaryEnumerator.GetType ().GetProperty ("Current",
+            PropertyInfo currentPropertyInfo = dictionaryEnumerator.GetType ().GetProperty (Constant.PROPERTY_CURRENT,
                 BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty);
-            MethodInfo moveNextMethodInfo = dictionaryEnumerator.GetType ().GetMethod ("MoveNext", new Type[0]);
+            MethodInfo moveNextMethodInfo = dictionaryEnumerator.GetType ().GetMethod (Constant.METHOD_MOVE_NEXT, new Type[0]);
             List<object> expandedValues = new List<object> ();
             while ((bool)moveNextMethodInfo.Invoke (dictionaryEnumerator, new object[0])) {
                 expandedValues.Add (currentPropertyInfo.GetValue (dictionaryEnumerator, null));
@@ -41,7 +41,7 @@ namespace ObjectTransposeApi.Handler.Expand {
                 return false;
             }
             Type[] genericArgumentTypes = type.GetGenericArguments ();
-            if (genericArgumentTypes.Length != 2) {
+            if (genericArgumentTypes.Length != Constant.LENGTH_DICTIONARY_ARGUMENTS) {
                 return false;
             }
             Type dictionaryType = typeof (Dictionary<,>);

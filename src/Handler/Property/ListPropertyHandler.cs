@@ -41,7 +41,7 @@ namespace ObjectTransposeApi.Handler.Property {
 				return m_successor.Process(propertyStructure);
 			}
 			// Add is looked up with the element type T, so it resolves to List<T>.Add(T).
-			MethodInfo addMethod = propertyStructure.DestinationPropertyInfo.PropertyType.GetMethod("Add", new Type[] { listType });
+			MethodInfo addMethod = propertyStructure.DestinationPropertyInfo.PropertyType.GetMethod(Constant.METHOD_ADD, new Type[] { listType });
             // A null constructor means T has no public parameterless constructor; source items of
             // another type are then skipped, since no new T can be built.
             ConstructorInfo constructor = ReflectionHelper.FetchConstructor(listType, new Type[] { });
