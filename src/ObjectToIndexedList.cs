@@ -62,42 +62,42 @@ namespace ObjectTransposeApi {
             Queue<QueueStructure> queue = new Queue<QueueStructure> ();
             // Each item is matched to one T; items of another type, with a differently typed index
             // property or a null index value are skipped.
-            foreach (var i in nullExpandHandler.Process (input)) {
-                if (i == null) {
+            foreach (var item in nullExpandHandler.Process (input)) {
+                if (item == null) {
                     continue;
                 }
-                PropertyInfo iIndexPropertyInfo = ReflectionHelper.FetchGetProperty (i.GetType (), indexName);
-                if (iIndexPropertyInfo == null) {
+                PropertyInfo itemIndexPropertyInfo = ReflectionHelper.FetchGetProperty (item.GetType (), indexName);
+                if (itemIndexPropertyInfo == null) {
                     continue;
                 }
-                if (iIndexPropertyInfo.PropertyType != indexPropertyInfo.PropertyType) {
+                if (itemIndexPropertyInfo.PropertyType != indexPropertyInfo.PropertyType) {
                     continue;
                 }
-                object iIndexValue = ReflectionHelper.FetchPropertyValue (iIndexPropertyInfo, i);
-                if (iIndexValue == null) {
+                object itemIndexValue = ReflectionHelper.FetchPropertyValue (itemIndexPropertyInfo, item);
+                if (itemIndexValue == null) {
                     continue;
                 }
                 // Linear search over every built object, so merging costs grows with the square of
                 // the item count; the last match wins if duplicates ever existed.
                 object matchedObject = null;
-                foreach (object @object in objectList) {
-                    if (iIndexValue.Equals (ReflectionHelper.FetchPropertyValue (indexPropertyInfo, @object))) {
-                        matchedObject = @object;
+                foreach (object builtObject in objectList) {
+                    if (itemIndexValue.Equals (ReflectionHelper.FetchPropertyValue (indexPropertyInfo, builtObject))) {
+                        matchedObject = builtObject;
                     }
                 }
                 // The new T gets its index value at once, so later items with the same value match
                 // it.
                 if (matchedObject == null) {
                     matchedObject = new T ();
-                    indexPropertyInfo.SetValue (matchedObject, iIndexValue, null);
+                    indexPropertyInfo.SetValue (matchedObject, itemIndexValue, null);
                     objectList.Add (matchedObject);
                 }
                 // Only public instance properties are queued, so fields and non-public properties
                 // are never copied.
                 queue.Enqueue (new QueueStructure (matchedObject,
                     matchedObject.GetType ().GetProperties (BindingFlags.Public | BindingFlags.Instance |
-                    BindingFlags.GetProperty | BindingFlags.SetProperty), i,
-                    i.GetType ().GetProperties (BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty)));
+                    BindingFlags.GetProperty | BindingFlags.SetProperty), item,
+                    item.GetType ().GetProperties (BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty)));
             }
             MatchPropertyHandler matchPropertyHandler = new MatchPropertyHandler ();
             BooleanPropertyHandler booleanPropertyHandler = new BooleanPropertyHandler ();

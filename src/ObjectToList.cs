@@ -81,15 +81,15 @@ namespace ObjectTransposeApi {
 				if(result == null) {
 					continue;
 				}
-				var destination = new Queue<QueueStructure>();
+				var queue = new Queue<QueueStructure>();
 				// For a value type, default(T) is non-null and is used directly; reference types
 				// get new T(). It is boxed once, so the writes land on the value that is added.
 				object value = default(T) != null ? default(T) : new T();
-				destination.Enqueue(new QueueStructure(value, ReflectionHelper.FetchGetSetProperties(value.GetType()), result, ReflectionHelper.FetchGetProperties(result.GetType())));
+				queue.Enqueue(new QueueStructure(value, ReflectionHelper.FetchGetSetProperties(value.GetType()), result, ReflectionHelper.FetchGetProperties(result.GetType())));
 				// Work items come from nested lists returned by the handlers; the loop ends when
 				// no nested pairs remain.
-				while(destination.Count > 0) {
-					QueueStructure pair = destination.Dequeue();
+				while(queue.Count > 0) {
+					QueueStructure pair = queue.Dequeue();
 					foreach (PropertyInfo destPropertyInfo in pair.DestinationPropertyInfos) {
 						PropertyInfo sourcePropertyInfo = ReflectionHelper.FetchMatchingProperty(pair.SourcePropertyInfos, destPropertyInfo.Name, propertyMappers);
 						if(sourcePropertyInfo == null) {
@@ -102,7 +102,7 @@ namespace ObjectTransposeApi {
 							indexMapper = Array.Find(indexMappers, mapper => mapper.SourceName == sourcePropertyInfo.Name);
 						}
 						PropertyStructure propertyStructure = new PropertyStructure(nullExpandHandler.Process, pair.Destination, destPropertyInfo, pair.Source, sourcePropertyInfo, indexMapper);
-						destination.EnqueueRange(matchPropertyHandler.Process(propertyStructure));
+						queue.EnqueueRange(matchPropertyHandler.Process(propertyStructure));
 					}
 				}
 				list.Add((T)value);

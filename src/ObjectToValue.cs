@@ -55,14 +55,14 @@ namespace ObjectTransposeApi {
             dictionaryExpandHandler.Successor = enumerableExpandHandler;
             enumerableExpandHandler.Successor = enumeratorExpandHandler;
             enumeratorExpandHandler.Successor = defaultExpandHandler;
-            // Creating Element Handler Chain
-            MatchPropertyHandler propertyNamesPropertyHandler = new MatchPropertyHandler();
+            // Creating Property Handler Chain
+            MatchPropertyHandler matchPropertyHandler = new MatchPropertyHandler();
             BooleanPropertyHandler booleanPropertyHandler = new BooleanPropertyHandler();
             EnumerationPropertyHandler enumerationPropertyHandler = new EnumerationPropertyHandler();
             ListPropertyHandler listPropertyHandler = new ListPropertyHandler();
             NumberPropertyHandler numberPropertyHandler = new NumberPropertyHandler();
             DefaultPropertyHandler defaultPropertyHandler = new DefaultPropertyHandler();
-            propertyNamesPropertyHandler.Successor = booleanPropertyHandler;
+            matchPropertyHandler.Successor = booleanPropertyHandler;
             booleanPropertyHandler.Successor = enumerationPropertyHandler;
             enumerationPropertyHandler.Successor = listPropertyHandler;
             listPropertyHandler.Successor = numberPropertyHandler;
@@ -70,7 +70,7 @@ namespace ObjectTransposeApi {
             // Start Processing
 			// Boxed once, so that for a value type the writes land on the value returned.
 			object value = default(T) != null ? default(T) : new T();
-            Queue<QueueStructure> destination = new Queue<QueueStructure>();
+            Queue<QueueStructure> queue = new Queue<QueueStructure>();
             var results = nullExpandHandler.Process(input);
             foreach(var result in results) {
                 if(result == null) {
@@ -78,10 +78,10 @@ namespace ObjectTransposeApi {
                 }
                 // All top-level pairs are queued before processing, so the nested pairs they
                 // produce are handled after every top-level item.
-                destination.Enqueue(new QueueStructure(value, ReflectionHelper.FetchGetSetProperties(value.GetType()), result, ReflectionHelper.FetchGetProperties(result.GetType())));
+                queue.Enqueue(new QueueStructure(value, ReflectionHelper.FetchGetSetProperties(value.GetType()), result, ReflectionHelper.FetchGetProperties(result.GetType())));
             }
-            while(destination.Count > 0) {
-                var pair = destination.Dequeue();
+            while(queue.Count > 0) {
+                var pair = queue.Dequeue();
                 foreach(PropertyInfo destPropertyInfo in pair.DestinationPropertyInfos) {
                     PropertyInfo sourcePropertyInfo = ReflectionHelper.FetchMatchingProperty(pair.SourcePropertyInfos, destPropertyInfo.Name, propertyMappers);
                     if(sourcePropertyInfo == null) {
@@ -92,7 +92,7 @@ namespace ObjectTransposeApi {
 						indexMapper = Array.Find(indexMappers, mapper => mapper.SourceName == sourcePropertyInfo.Name);
 					}
                     PropertyStructure propertyStructure = new PropertyStructure(nullExpandHandler.Process, pair.Destination, destPropertyInfo, pair.Source, sourcePropertyInfo, indexMapper);
-                    destination.EnqueueRange(propertyNamesPropertyHandler.Process(propertyStructure));
+                    queue.EnqueueRange(matchPropertyHandler.Process(propertyStructure));
                 }
             }
             return (T)value;

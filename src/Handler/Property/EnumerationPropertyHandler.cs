@@ -40,8 +40,8 @@ namespace ObjectTransposeApi.Handler.Property {
             if (Array.Exists (names, value => value == name) == false) {
                 return m_successor.Process (propertyStructure);
             }
-            object value1 = Enum.Parse (propertyStructure.DestinationPropertyInfo.PropertyType, name, false);
-            propertyStructure.DestinationPropertyInfo.SetValue (propertyStructure.Destination, value1, null);
+            object parsedEnum = Enum.Parse (propertyStructure.DestinationPropertyInfo.PropertyType, name, false);
+            propertyStructure.DestinationPropertyInfo.SetValue (propertyStructure.Destination, parsedEnum, null);
             return null;
         }
         private IEnumerable<QueueStructure> ProcessNumber (PropertyStructure propertyStructure) {
@@ -69,7 +69,7 @@ namespace ObjectTransposeApi.Handler.Property {
                 return null;
             }
             PropertyInfo[] propertyInfos = ReflectionHelper.FetchGetProperties (value.GetType ());
-            string[] enumsNames = Enum.GetNames (propertyStructure.DestinationPropertyInfo.PropertyType);
+            string[] enumNames = Enum.GetNames (propertyStructure.DestinationPropertyInfo.PropertyType);
             foreach (var propertyInfo in propertyInfos) {
                 if (propertyInfo.PropertyType != typeof (bool)) {
                     continue;
@@ -78,7 +78,7 @@ namespace ObjectTransposeApi.Handler.Property {
                 if (fetchedValue == false) {
                     continue;
                 }
-                string enumName = Array.Find (enumsNames, value1 => value1 == propertyInfo.Name);
+                string enumName = Array.Find (enumNames, name => name == propertyInfo.Name);
                 if (enumName == null) {
                     continue;
                 }
