@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ObjectTransposeApi.Tests {
     /// <summary>
-    /// The rules the jobs rest on: how an input is expanded into items, and how one property is copied.
+    /// The rules the public calls rest on: how an input is expanded into items, and how one property is copied.
     /// </summary>
     public class ChainTests {
         [Fact]

@@ -38,9 +38,9 @@ namespace ObjectTransposeApi.Tests {
     }
 
     /// <summary>
-    /// One test for each public job of the library.
+    /// One test for each public call of the library.
     /// </summary>
-    public class JobTests {
+    public class PublicCallTests {
         [Fact]
         public void ObjectToValueMergesEveryItemIntoOne() {
             Target target = ObjectToValue.Copy<Target> (new object[] {new {Name = "a", Flag = true}, null, new {Name = "b"}});
