@@ -75,8 +75,7 @@ namespace ObjectTransposeApi {
 			List<T> list = new List<T>();
 			// Expanding input yields one source per collection item, or the object itself for a
 			// single value.
-			var results = nullExpandHandler.Process(input);
-			foreach(var result in results) {
+			foreach(var result in nullExpandHandler.Process(input)) {
 				// A null item has nothing to copy and gives no T.
 				if(result == null) {
 					continue;

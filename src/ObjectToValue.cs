@@ -71,8 +71,7 @@ namespace ObjectTransposeApi {
 			// Boxed once, so that for a value type the writes land on the value returned.
 			object value = default(T) != null ? default(T) : new T();
             Queue<QueueStructure> queue = new Queue<QueueStructure>();
-            var results = nullExpandHandler.Process(input);
-            foreach(var result in results) {
+            foreach(var result in nullExpandHandler.Process(input)) {
                 if(result == null) {
                     continue;
                 }

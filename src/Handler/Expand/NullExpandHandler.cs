@@ -9,8 +9,7 @@ namespace ObjectTransposeApi.Handler.Expand {
             if (value != null) {
                 return m_successor.Process (value);
             }
-            List<object> expandedObject = new List<object> ();
-            return expandedObject;
+            return new List<object> ();
         }
     }
 }
